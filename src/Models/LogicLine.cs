@@ -197,8 +197,9 @@ namespace ZalriLor.Models
             set
             {
                 _avariabletype = value;
-                // Every field setter re-encodes the line, so HexCode follows the fields after any
-                // field change.
+                // Const operators copy A's new type into B and C. Every field setter re-encodes
+                // the line, so HexCode follows the fields after any field change.
+                HandleConstSet();
                 HexCode = CalculateLineHexCode();
 
                 OnPropertyChanged("ADisplayText");
