@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Xunit;
-using ZalriLor.Interfaces;
 using ZalriLor.Models;
 using ZalriLor.ViewModels;
 using static ZalriLor.Tests.LogicLineTests;

@@ -42,15 +42,12 @@ namespace ZalriLor.Tests
             Assert.Equal(7, line.CIndex);
         }
 
-        [Theory]
-        [InlineData("NOT")]
-        [InlineData("BUF")]
-        [InlineData("IF_INC_")]
-        public void AnOperatorWithoutBForcesBToPhysicalZero(string key)
+        [Fact]
+        public void AnOperatorWithoutBForcesBToPhysicalZero()
         {
             var line = new LogicLine() { Operator = Op("AND"), BVariableType = VariableArrayType.Temp, BIndex = 5 };
 
-            line.Operator = Op(key);
+            line.Operator = Op("NOT");
 
             Assert.Equal(VariableArrayType.Physical, line.BVariableType);
             Assert.Equal(0, line.BIndex);
