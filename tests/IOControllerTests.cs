@@ -1,7 +1,9 @@
 using System;
+using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
 using Xunit;
 using ZalriLor.Models;
 using ZalriLor.ViewModels;
@@ -78,16 +80,30 @@ namespace ZalriLor.Tests
         [Fact]
         public void AnUnknownVariableClassFailsTheRead()
         {
+            var error = Assert.Throws<InvalidOperationException>(() => ReadShippedFileChangedBy(xml => xml.Replace("ZalriLor.Models.TempVariable", "System.String")));
+            Assert.IsType<System.Xml.XmlException>(error.InnerException);
+        }
+
+        [Fact]
+        public void AConfigurationWithNoVariablesLeavesTheNextOneWhole()
+        {
+            var all = ReadShippedFileChangedBy(xml => new Regex("<Variables>.*?</Variables>", RegexOptions.Singleline).Replace(xml, "<Variables />", 1));
+
+            Assert.Equal(2, all.Count);
+            Assert.Empty(all[0].Variables);
+            Assert.Equal(Global.AllHWConfigs.AllHardwareConfigurations[1].Variables.Count, all[1].Variables.Count);
+        }
+
+        private static ObservableCollection<HardwareConfiguration> ReadShippedFileChangedBy(Func<string, string> change)
+        {
             string folder = Global.HWConfigXMLFolderPath;
             Global.HWConfigXMLFolderPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             try
             {
                 Directory.CreateDirectory(Global.HWConfigXMLFolderPath);
                 File.WriteAllText(Path.Combine(Global.HWConfigXMLFolderPath, Global.HWConfigXMLFileName),
-                    File.ReadAllText(Path.Combine(folder, Global.HWConfigXMLFileName)).Replace("ZalriLor.Models.TempVariable", "System.String"));
-
-                var error = Assert.Throws<InvalidOperationException>(() => MPTXMLReader.ReadHWConfigurations());
-                Assert.IsType<System.Xml.XmlException>(error.InnerException);
+                    change(File.ReadAllText(Path.Combine(folder, Global.HWConfigXMLFileName))));
+                return MPTXMLReader.ReadHWConfigurations();
             }
             finally
             {

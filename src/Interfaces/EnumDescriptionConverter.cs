@@ -18,16 +18,15 @@ namespace ZalriLor.Interfaces
 
             FieldInfo fieldInfo = enumObj.GetType().GetField(enumObj.ToString());
 
-            object[] attribArray = fieldInfo.GetCustomAttributes(false);
+            object[] attribArray = fieldInfo.GetCustomAttributes(typeof(DescriptionAttribute), false);
 
             if (attribArray.Length == 0)
             {
-                // With no attributes, the member name is shown.
+                // With no description attribute, the member name is shown.
                 return enumObj.ToString();
             }
             else
             {
-                // Only the first custom attribute on the member is consulted.
                 DescriptionAttribute attrib = attribArray[0] as DescriptionAttribute;
                 return attrib.Description;
             }

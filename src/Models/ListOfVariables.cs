@@ -21,7 +21,11 @@ namespace ZalriLor.Models
 
         public void ReadXml(XmlReader reader)
         {
+            // An empty list is written as a self-closing Variables tag, which has no end tag to read.
+            bool isEmpty = reader.IsEmptyElement;
             reader.ReadStartElement("Variables");
+            if (isEmpty)
+                return;
             if (reader.IsStartElement("IVariable"))
             {
                 while (reader.IsStartElement("IVariable"))
