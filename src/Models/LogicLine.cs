@@ -91,7 +91,7 @@ namespace ZalriLor.Models
 
                 // Anything other than plain digits is dropped with no change and no notification.
                 // A digit string beyond int range throws OverflowException from Convert.ToInt32.
-                if (EntryIsNumberOnly(temp.ToString()))
+                if (EntryIsNumberOnly(temp))
                 {
                     int valueasint = Convert.ToInt32(temp);
                     // BIndex is read before the helper runs so it can be passed by ref and
@@ -393,7 +393,7 @@ namespace ZalriLor.Models
                 if (entry == "")
                     entry = "0";
 
-                if (EntryIsNumberOnly(entry.ToString()))
+                if (EntryIsNumberOnly(entry))
                 {
                     // Unlike NumBitsToShift this value is not clamped: a digit string above 65535
                     // throws OverflowException. Non-digit text is ignored.
@@ -410,8 +410,8 @@ namespace ZalriLor.Models
         /// <param name="Line"></param>
         public LogicLine(LogicLine Line)
         {
-            // Uses an array size of 64 rather than the size the source line had.
-            InitializeNewLogicLine(Line, new HardwareConfiguration() { ArraySize = 64 });
+            // Uses DEFAULT_ARRAY_SIZE rather than the size the source line had.
+            InitializeNewLogicLine(Line, new HardwareConfiguration() { ArraySize = DEFAULT_ARRAY_SIZE });
         }
 
         /// <summary>
@@ -429,7 +429,7 @@ namespace ZalriLor.Models
         /// </summary>
         public LogicLine()
         {
-            InitializeNewLogicLine(null, new HardwareConfiguration() { ArraySize = 64 });
+            InitializeNewLogicLine(null, new HardwareConfiguration() { ArraySize = DEFAULT_ARRAY_SIZE });
         }
         private void InitializeNewLogicLine(LogicLine Line, HardwareConfiguration HWConfig)
         {
@@ -516,9 +516,9 @@ namespace ZalriLor.Models
             uint lineHexCode = 0;
             // The fields do not overlap, so += acts as OR. A variable type must fit in 2 bits, or
             // it spills into the next field (for A, off the top).
-            lineHexCode += (uint)(int)AVariableType << 30;			    //2 Highest bits are A variable type
-            lineHexCode += (uint)(int)BVariableType << 28;			    //2 Next bits are B variable type
-            lineHexCode += (uint)(int)CVariableType << 26;			    //2 NExt bits are C variable type
+            lineHexCode += (uint)AVariableType << 30;			    //2 Highest bits are A variable type
+            lineHexCode += (uint)BVariableType << 28;			    //2 Next bits are B variable type
+            lineHexCode += (uint)CVariableType << 26;			    //2 NExt bits are C variable type
             lineHexCode += ((byte)Operator.Type & 0x1Cu) << 21;         //3 next Bits are operator selection ** GET THE UPPER 3 OPERATOR BITS ONLY
             // Indices are masked to 7 bits, so AIndex 130 encodes as 2.
             lineHexCode += ((byte)AIndex & 0x7Fu) << 16;                //7 next bits are A variable index
@@ -534,9 +534,8 @@ namespace ZalriLor.Models
             }
             else
             {
-                // Round-trips through the string property; the constant fits 16 bits because the
-                // backing field is a UInt16.
-                lineHexCode += Convert.ToUInt16(ConstSetValue);         //16 Bits are just a Setv Constant
+                // The constant fits 16 bits because the backing field is a UInt16.
+                lineHexCode += _constsetvalue;                          //16 Bits are just a Setv Constant
             }
 
             return lineHexCode;
@@ -567,7 +566,7 @@ namespace ZalriLor.Models
 
                 // The operator is set before the indices, so their setters apply the new
                 // operator's B and const rules.
-                Operator = OperatorHelper.GetOperator((OperatorType)(int)operatorindex, (int)((code >> 8) & 0x7F));
+                Operator = OperatorHelper.GetOperator((OperatorType)operatorindex, (int)((code >> 8) & 0x7F));
 
                 int numbitstoshift = 0;
 
@@ -593,9 +592,9 @@ namespace ZalriLor.Models
             // and C end up mirroring the decoded A. Every setter re-encodes, so HexCode is rebuilt
             // from the fields rather than copied from code.
             AIndex = (int)((code >> 16) & 0x7f);
-            AVariableType = (VariableArrayType)(int)((code >> 30) & 0x003);
-            BVariableType = (VariableArrayType)(int)((code >> 28) & 0x003);
-            CVariableType = (VariableArrayType)(int)((code >> 26) & 0x003);
+            AVariableType = (VariableArrayType)((code >> 30) & 0x003);
+            BVariableType = (VariableArrayType)((code >> 28) & 0x003);
+            CVariableType = (VariableArrayType)((code >> 26) & 0x003);
 
             // Returns true on every path.
             return true;
