@@ -16,7 +16,7 @@ namespace ZalriLor.Models
         /// Opens an Open Dialog window to select a file to open
         /// </summary>
         /// <returns>The file name of the selected file or if there was an error/nothing was opened, returns null</returns>
-        private static string QueryUserForOpenDirectory()
+        private static string QueryUserForOpenFileName()
         {
             // Create a dialog to open a file.
             OpenFileDialog fileDialog = new OpenFileDialog();
@@ -43,7 +43,7 @@ namespace ZalriLor.Models
             // Placeholder; ReadXML replaces it with the deserialized object.
             Models.XML.ecu from = new Models.XML.ecu();
 
-            string filename = QueryUserForOpenDirectory();
+            string filename = QueryUserForOpenFileName();
             // A cancelled dialog returns null rather than an empty ecu.
             if (filename == null)
                 return null;
@@ -67,13 +67,7 @@ namespace ZalriLor.Models
 
         private static void ReadXML<T>(ref T ReadFile, string XMLFile)
         {
-            XmlSerializerNamespaces nullns = new XmlSerializerNamespaces();
-            nullns.Add(string.Empty, string.Empty);
-
             XmlSerializer deserializer = new XmlSerializer(typeof(T));
-
-            var nss = new XmlSerializerNamespaces();
-            nss.Add("", "");
 
             // DTDs are ignored and no resolver is set, so no external entities or references are
             // fetched while reading.

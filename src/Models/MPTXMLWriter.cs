@@ -18,13 +18,10 @@ namespace ZalriLor.Models
         public static bool WriteFile(Models.XML.ecu ECUToWrite)
         {
             // Create a dialog to save a file.
-            string filename = QueryUserForSaveDirectory();
+            string filename = QueryUserForSaveFileName();
             // Returns false without writing anything when the dialog is cancelled.
             if (filename == null)
                 return false;
-
-            XmlSerializerNamespaces nullns = new XmlSerializerNamespaces();
-            nullns.Add(string.Empty, string.Empty);
 
             XmlSerializer serializer = new XmlSerializer(typeof(Models.XML.ecu));
 
@@ -46,7 +43,7 @@ namespace ZalriLor.Models
         /// Opens a Save Dialog window to select a location to save a file
         /// </summary>
         /// <returns>The file name of the saved file or if there was an error/nothing was saved, returns null</returns>
-        private static string QueryUserForSaveDirectory()
+        private static string QueryUserForSaveFileName()
         {
             // Create a dialog to save a file.
             SaveFileDialog fileDialog = new SaveFileDialog();

@@ -24,12 +24,12 @@ namespace ZalriLor.Models
 
         public TempVariable() { }
 
-        public TempVariable(TempVariable CANVar)
+        public TempVariable(TempVariable TempVar)
         {
-            this.Index = CANVar.Index;
-            this.Description = CANVar.Description;
-            this.InternalDescription = CANVar.InternalDescription;
-            this.Notes = CANVar.Notes;
+            this.Index = TempVar.Index;
+            this.Description = TempVar.Description;
+            this.InternalDescription = TempVar.InternalDescription;
+            this.Notes = TempVar.Notes;
         }
 
     }

@@ -106,16 +106,16 @@ namespace ZalriLor.Models.XML
             label = "Block " + blocknumber.ToString("X4") + " Byte ";
 
             // Add the 4 byte NOOP command as a terminator
-                ecu.location.Add(new location() { startAddress = currentaddress, endAddress = currentaddress, label = label + blockbyte.ToString("X4"), value = (byte)0 });
+                ecu.location.Add(new location() { startAddress = currentaddress, endAddress = currentaddress, label = label + blockbyte.ToString("X4"), value = 0 });
                 currentaddress++;
                 blockbyte++;
-            ecu.location.Add(new location() { startAddress = currentaddress, endAddress = currentaddress, label = label + blockbyte.ToString("X4"), value = (byte)0 });
+            ecu.location.Add(new location() { startAddress = currentaddress, endAddress = currentaddress, label = label + blockbyte.ToString("X4"), value = 0 });
                 currentaddress++;
                 blockbyte++;
-            ecu.location.Add(new location() { startAddress = currentaddress, endAddress = currentaddress, label = label + blockbyte.ToString("X4"), value = (byte)0 });
+            ecu.location.Add(new location() { startAddress = currentaddress, endAddress = currentaddress, label = label + blockbyte.ToString("X4"), value = 0 });
                 currentaddress++;
                 blockbyte++;
-            ecu.location.Add(new location() { startAddress = currentaddress, endAddress = currentaddress, label = label + blockbyte.ToString("X4"), value = (byte)0 });
+            ecu.location.Add(new location() { startAddress = currentaddress, endAddress = currentaddress, label = label + blockbyte.ToString("X4"), value = 0 });
 
             return ecu;
         }

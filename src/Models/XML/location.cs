@@ -93,8 +93,8 @@ namespace ZalriLor.Models.XML
                 return false;
             if (this.endAddress != other.endAddress)
                 return false;
-            // Compared as int?, so two nulls match while null and 0 do not.
-            if ((int?)this.value != (int?)other.value)
+            // Two nulls match, while null and 0 do not.
+            if (this.value != other.value)
                 return false;
             if (this.access != other.access)
                 return false;
