@@ -70,7 +70,7 @@ namespace ZalriLor.Controls
             get
             {
                 LogicLine line = Global.ActiveIOController.Logic.First(c => c.UniqueIndex == ID);
-                return !line.Operator.SettingConst; ;
+                return !line.Operator.SettingConst;
             }
             set
             {

@@ -84,8 +84,7 @@ namespace ZalriLor.Models
         /// <param name="HWID"></param>
         public void LoadHWConfigFromXML(uint HWID)
         {
-            ObservableCollection<HardwareConfiguration> HWConfigs = new ObservableCollection<HardwareConfiguration>();
-            HWConfigs = MPTXMLReader.ReadHWConfigurations();
+            ObservableCollection<HardwareConfiguration> HWConfigs = MPTXMLReader.ReadHWConfigurations();
             // First throws InvalidOperationException when no configuration has this HWID. If
             // several match, the first one read wins.
             this.Configuration = HWConfigs.First(c => c.HWID == HWID);
@@ -99,7 +98,6 @@ namespace ZalriLor.Models
         public bool Equals(IOController other)
         {
             // compare all known values (e.g. all properties.. for comparing two instances) 
-            Boolean AreEqual = true; //Default to true
             if (!this.OutputXML.Equals(other.OutputXML)) { return false; } //check the OutputXML
             if (!this.Configuration.Equals(other.Configuration)) { return false; } //check the Configuration
             if (this.Logic.Count != other.Logic.Count) { return false; } //check the Logic
@@ -110,7 +108,7 @@ namespace ZalriLor.Models
                     if (!this.Logic[i].Equals(other.Logic[i])) { return false; }
                 }
             }
-            return AreEqual;
+            return true;
         }
         #endregion Equality Comparison
     }

@@ -127,8 +127,6 @@ namespace ZalriLor.ViewModels
 
         public vmMainWindow()
         {
-            Global.ActiveIOController = new Models.IOController();
-
             Logic = new ObservableCollection<LogicSequence>();
 
             Global.ActiveIOController = new Models.IOController();
