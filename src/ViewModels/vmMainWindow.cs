@@ -178,11 +178,11 @@ namespace ZalriLor.ViewModels
             {
                 // Matches only the entry at SelectedLogicSeq, so at most one line is inserted;
                 // with no valid selection nothing is added.
-                var what = Logic.Select((o, i) => new { Value = o, Index = i })
+                var selected = Logic.Select((o, i) => new { Value = o, Index = i })
                      .Where(p => p.Index == SelectedLogicSeq)
                      .OrderByDescending(p => p.Index);
 
-                foreach (var o in what)
+                foreach (var o in selected)
                 {
                     // The new line goes right after the selection and becomes selected, e.g. with
                     // 3 lines and selection 1 it lands at index 2.
